@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Speedometer : MonoBehaviour
+{
+    public float getSpeed()
+    {
+        // Speed is velocity magnitude, so direction is dropped; never negative.
+        return ((Component)this).transform.rigidbody.velocity.magnitude;
+    }
+
+    public void Main()
+    {
+    }
+}
