@@ -75,7 +75,7 @@ public class AIControl : MonoBehaviour
 	public int smokedBeginTime = 0;
 	public int smokedTimer = 4;
 
-	private ShipHealthSystem shipHealthSystem;
+	private HealthSystem shipHealthSystem;
 
 	public AIControl()
 	{
