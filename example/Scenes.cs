@@ -10,7 +10,13 @@ public static partial class Scenes
 	public static void Register()
 	{
 		Engine.Scenes[Intro] = BuildIntro;
+		RegisterMenus();
+		RegisterTracks();
 	}
+
+	// Each in its own file: the menus and setup screens, and the track scenes.
+	static partial void RegisterMenus();
+	static partial void RegisterTracks();
 
 	// A new object in the scene, under a parent where one is given.
 	public static GameObject Make(string name, Transform parent = null, string tag = "Untagged")
