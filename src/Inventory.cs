@@ -33,6 +33,8 @@ public class Inventory : MonoBehaviour {
 	
 	// Shield properties
 	int shieldEnergyUsage = 30;
+	// the shield item holds the shield until this time
+	float shieldItemEnd = 0;
 	
 	// particle emmitter for the shield
 	dynamic emitter;
@@ -144,7 +146,7 @@ public class Inventory : MonoBehaviour {
 	            	healthSystem.selfDamage(shieldEnergyUsage* Time.deltaTime);
             
 					
-            } else{
+            } else if(Time.time >= shieldItemEnd){
           	 		if(emitter)
           	      		emitter.emit = false;
 					
@@ -203,6 +205,8 @@ public class Inventory : MonoBehaviour {
 				deploySmokeBombSound.Play();
 				useSmoke();
 			}
+            else if(Equals(items[0], "heal"))
+                healthSystem.healPlayer(healPlayerAmmt);
             
             // The front item is removed even when its name matches no branch.
             items.RemoveAt(0);  //remove the item from use
@@ -219,6 +223,7 @@ public class Inventory : MonoBehaviour {
 	// shield the user
     public void useShield(){
 		healthSystem.setShield(true);
+		shieldItemEnd = Time.time + shieldTime;
     }
 	
 	// create a smoke cloud
@@ -241,6 +246,8 @@ public class Inventory : MonoBehaviour {
 			}
 		}
 		
+		// the ship's own exhaust smokes too
+		effectGenerator.smog(smokeTime);
 		// Spawned five units behind the ship.
 		newSmokeBomb = (GameObject) Instantiate((launch.smokeBomb) as UnityEngine.Object,pos-(transform.forward*5.0f),transform.rotation);
 	}

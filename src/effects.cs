@@ -443,6 +443,15 @@ public class effects : MonoBehaviour
 		}
 	}
 
+	public void shieldOn()
+	{
+		ParticleEmitter shield = (ParticleEmitter)transform.Find("ShieldParticleEmmitter").GetComponent(typeof(ParticleEmitter));
+		if ((bool)shield)
+		{
+			shield.emit = true;
+		}
+	}
+
 	public void updateBoosterSounds(object speed)
 	{
 		// Engine pitch rises with speed: 0.5 at rest, 1.5 at speed 100.

@@ -73,7 +73,10 @@ namespace UnityEngine
 			return new Rect(r.x + o.x, r.y + o.y, r.width, r.height);
 		}
 		static void Record(string kind, Rect r, string what) =>
-			drawing.Add(kind + " " + Place(r) + " " + what + (color.a < 1 ? " alpha " + color.a.ToString("0.##") : ""));
+			drawing.Add(kind + " " + Place(r) + " " + what + (color.a < 1 ? " alpha " + color.a.ToString("0.##") : "")
+				+ (Mathf.Abs(turn) > 0.01f ? " turned " + turn.ToString("0.#") + " about " + pivot : ""));
+		internal static float turn;
+		internal static Vector2 pivot;
 		static string Name(Texture t) => t ? "[" + t.name + "]" : "[none]";
 
 		public static void Label(Rect r, string text) => Record("label", r, text);
@@ -97,7 +100,7 @@ namespace UnityEngine
 		}
 		public static void EndGroup() { if (groups.Count > 0) groups.Pop(); }
 
-		internal static void BeginFrame() { drawing.Clear(); groups.Clear(); color = Color.white; }
+		internal static void BeginFrame() { drawing.Clear(); groups.Clear(); color = Color.white; turn = 0; }
 		internal static void EndFrame()
 		{
 			foreach (var t in Engine.Live().SelectMany(g => g.components).OfType<GUIText>().Where(t => t.enabled && t.text.Length > 0))
@@ -106,6 +109,12 @@ namespace UnityEngine
 			click = null;
 		}
 		internal static void Reset() { drawing.Clear(); groups.Clear(); click = null; color = Color.white; lastFrame = new List<string>(); }
+	}
+
+	public static class GUIUtility
+	{
+		// Turns what is drawn after it by angle degrees about the pivot point.
+		public static void RotateAroundPivot(float angle, Vector2 pivot) { GUI.turn += angle; GUI.pivot = pivot; }
 	}
 
 	public class GUILayoutOption { }
