@@ -93,6 +93,7 @@ public class AIControl : MonoBehaviour
 		{
 			vModel = GetComponent<ShiftShipControl3>().vModel;
 			vMatrix = GetComponent<ShiftShipControl3>().getVMatrix();
+			shipHealthSystem = GetComponent<HealthSystem>();
 			GetComponent<ShiftShipControl3>().enabled = false;
 		}
 	}

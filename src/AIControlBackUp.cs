@@ -99,11 +99,11 @@ public class AIControlBackUp : MonoBehaviour
 		// radians.
 		float desiredAngular = ((GameObject)waypoints[currWay]).transform.localRotation.y * (180 / Mathf.PI);
 		float playerAngular = transform.localRotation.y * (180 / Mathf.PI);
-		int left = 1;
-		int right = -1;
+		int left = -1;
+		int right = 1;
 		float ul = playerAngular - desiredAngular;
 		print(currWay);
-		// Steering is three-valued: 1 for left, -1 for right, and 0 within a 5 unit dead zone.
+		// Steering is three-valued: -1 for left, 1 for right, and 0 within a 5 unit dead zone.
 		if (ul > 5)
 		{
 			return left;

@@ -19,14 +19,14 @@ public class CollisionSparks : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The spawn point is the difference between the two positions, which is not the contact point.
+	/// The sparks spawn at the collision's first contact point.
 	/// </summary>
 	public void OnCollisionEnter(Collision collision)
 	{
 		Debug.Log("TEST");
 		UnityScript.Lang.UnityRuntimeServices.Invoke(sparksParticles, "add", new object[1]
 		{
-			UnityEngine.Object.Instantiate(sparks, transform.position - collision.transform.position, transform.rotation)
+			UnityEngine.Object.Instantiate(sparks, collision.contacts[0].point, transform.rotation)
 		}, typeof(MonoBehaviour));
 	}
 

@@ -90,7 +90,7 @@ public class ShiftShipControl3 : MonoBehaviour
 
 	private bool wrongWay = false;
 	private float wallDamage = 0.5f;
-	private bool collidedWithWall = false;
+	public bool collidedWithWall = false;
 	private Vector3 driftVel = Vector3.zero;
 	private int APPEAR = 0;
 	private int FADE = 1;
@@ -139,7 +139,7 @@ public class ShiftShipControl3 : MonoBehaviour
 		// entering a wall halves the stored velocity.
 		if(collision.transform.parent != null && collision.transform.parent.transform.tag == "Wall" && !shipHealthSystem.shield){
 			collidedWithWall = true;
-			shipHealthSystem.ouchFired = true;
+			shipHealthSystem.setOuch(APPEAR);
 			vMatrix -= vMatrix*0.5f;
 		}
 	}
@@ -148,7 +148,7 @@ public class ShiftShipControl3 : MonoBehaviour
 		if(collision.transform.parent != null && collision.transform.parent.transform.tag == "Wall" && !shipHealthSystem.shield){
 			if(!scrapeSound.isPlaying) scrapeSound.Play();			
 			collidedWithWall = true;
-			shipHealthSystem.ouchFired = APPEAR;
+			shipHealthSystem.setOuch(APPEAR);
 		}
 	}
 

@@ -55,6 +55,7 @@ public class timer : MonoBehaviour
 
 	public void OnGUI()
 	{
+		GUI.Label(new Rect(10, 10, 300, 200), updatestring);
 	}
 
 	/// <summary>

@@ -146,6 +146,7 @@ namespace Boo.Lang.Runtime
 			object list = GetProperty(target, name);
 			int i = Convert.ToInt32(indices[0]);
 			if (list is Array a) return a.GetValue(NormalizeArrayIndex(a, i));
+			if (list is UnityScript.Lang.Array u) return u[i < 0 ? i + u.length : i];
 			return ((IList)list)[i < 0 ? i + ((IList)list).Count : i];
 		}
 	}

@@ -70,7 +70,8 @@ namespace UnityEngine
 			foreach (var b in Scripts()) b.coroutines.RemoveAll(c => c.done);
 			foreach (var b in Scripts()) Run(b, "LateUpdate");
 			GUI.BeginFrame();
-			foreach (var b in Scripts()) Run(b, "OnGUI");
+			// As in Unity, each script's OnGUI starts with a white GUI.color: one script's fade does not tint another's.
+			foreach (var b in Scripts()) { GUI.color = Color.white; Run(b, "OnGUI"); }
 			GUI.EndFrame();
 			Input.EndFrame();
 			foreach (var d in destroys.Where(d => d.at <= Time.time).ToList())

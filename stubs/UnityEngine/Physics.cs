@@ -13,6 +13,9 @@ namespace UnityEngine
 		public Vector3 size = Vector3.one;
 		public bool isTrigger;
 		public bool enabled = true;
+		// Every collider made since the last reset, so raycasts need not search the whole scene.
+		internal static readonly List<Collider> made = new List<Collider>();
+		public Collider() { made.Add(this); }
 		public Rigidbody attachedRigidbody
 		{
 			get
@@ -93,7 +96,21 @@ namespace UnityEngine
 		static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-		static List<Collider> Colliders() => Engine.Live().SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled && !c.destroyed).ToList();
+		// The components of a type on the objects in the scene.
+		static List<T> InScene<T>() where T : Component
+		{
+			var found = new List<T>();
+			foreach (var g in Engine.all)
+				foreach (var c in g.components)
+					if (c is T t && !c.destroyed && g.InScene) found.Add(t);
+			return found;
+		}
+
+		static List<Collider> Colliders()
+		{
+			Collider.made.RemoveAll(c => c.destroyed);
+			return Collider.made.Where(c => c.enabled && c.gameObject != null && c.gameObject.InScene).ToList();
+		}
 
 		// The box in world space: its centre, its axes and its half sizes along them.
 		static (Vector3 c, Vector3[] axes, Vector3 half) Box(Collider col)
@@ -127,6 +144,10 @@ namespace UnityEngine
 			{
 				if (col.isTrigger) continue;
 				var b = Box(col);
+				// Boxes whose bounding sphere the ray misses are left out at once.
+				Vector3 oc = b.c - origin;
+				float ahead = Vector3.Dot(oc, dir), radius = b.half.magnitude;
+				if (ahead < -radius || ahead - radius > distance || (oc - dir * ahead).sqrMagnitude > radius * radius) continue;
 				if (Contains(b, origin)) continue;
 				Vector3 o = Local(b, origin);
 				Vector3 d = new Vector3(Vector3.Dot(dir, b.axes[0]), Vector3.Dot(dir, b.axes[1]), Vector3.Dot(dir, b.axes[2]));
@@ -189,21 +210,25 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			float dt = Time.fixedDeltaTime;
-			foreach (var e in Engine.Live().SelectMany(g => g.components).OfType<ParticleEmitter>().ToList()) e.Tick(dt);
-			foreach (var body in Engine.Live().SelectMany(g => g.components).OfType<Rigidbody>().ToList())
+			foreach (var e in InScene<ParticleEmitter>()) e.Tick(dt);
+			foreach (var body in InScene<Rigidbody>())
 			{
 				body.velocity *= Mathf.Clamp01(1 - body.drag * dt);
 				body.transform.position += body.velocity * dt;
 			}
 			var cols = Colliders();
+			var boxes = cols.Select(Box).ToArray();
+			var bodies = cols.Select(c => c.attachedRigidbody).ToArray();
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++)
 				{
-					Collider a = cols[i], b = cols[j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-					if ((ra == null && rb == null) || ra == rb || ignored.Contains((a, b))) continue;
-					if (Overlap(Box(a), Box(b))) now.Add((a, b));
+					Rigidbody ra = bodies[i], rb = bodies[j];
+					if ((ra == null && rb == null) || ReferenceEquals(ra, rb)) continue;
+					// Boxes whose bounding spheres are apart do not touch.
+					float reach = boxes[i].half.magnitude + boxes[j].half.magnitude;
+					if ((boxes[i].c - boxes[j].c).sqrMagnitude > reach * reach) continue;
+					if (!ignored.Contains((cols[i], cols[j])) && Overlap(boxes[i], boxes[j])) now.Add((cols[i], cols[j]));
 				}
 			foreach (var pair in now) Tell(pair, touching.Contains(pair) ? "Stay" : "Enter");
 			foreach (var pair in touching.Where(p => !now.Contains(p) && p.Item1 && p.Item2).ToList()) Tell(pair, "Exit");
@@ -237,6 +262,6 @@ namespace UnityEngine
 					if (self && other && Engine.HasMethod(script, message)) Engine.Call(script, message, arg, true);
 		}
 
-		internal static void Reset() { ignored.Clear(); touching.Clear(); solverIterationCount = 6; }
+		internal static void Reset() { ignored.Clear(); touching.Clear(); Collider.made.Clear(); solverIterationCount = 6; }
 	}
 }

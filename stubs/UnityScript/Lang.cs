@@ -61,7 +61,8 @@ namespace UnityScript.Lang
 			readonly object target, value;
 			readonly string member;
 			public MemberValueTypeChange(object target, string member, object value) { this.target = target; this.member = member; this.value = value; }
-			public override void Propagate() => RuntimeServices.SetProperty(target, member, value);
+			// Only a value type needs writing back; a reference (Spawn's Camera) was changed in place.
+			public override void Propagate() { if (value is System.ValueType) RuntimeServices.SetProperty(target, member, value); }
 		}
 
 		public static void PropagateValueTypeChanges(ValueTypeChange[] changes)
