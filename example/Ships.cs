@@ -36,10 +36,12 @@ public static class Ships
 		inventory.holdShieldSound = Sound("holdShieldSound", root);
 
 		var fx = root.AddComponent<effects>();
-		fx.shipSounds = Sound("shipSounds", root);
+		// At the volumes that effects brings them back to below the sound barrier.
+		fx.shipSounds = Sound("shipSounds", root, 0.7f);
 		fx.barrierSound = Sound("barrierSound", root);
-		fx.wind = Sound("wind", root);
+		fx.wind = Sound("wind", root, 0);
 		fx.brakes = control.brakeSound;
+		fx.brakes.volume = 0.75f;
 		fx.boosters = new[] { Scenes.Make("Booster", root.transform).AddComponent<Light>() };
 		fx.mineItem = Scenes.Blank("mineItem");
 		fx.missileItem = Scenes.Blank("missileItem");
@@ -101,7 +103,7 @@ public static class Ships
 		ai.dust = Emitter("dust", root, true);
 		ai.boostFlame = Emitter("boostFlame", root, false);
 		ai.steamSucker = Emitter("steamSucker", root, false);
-		foreach (var e in new[] { ai.dust, ai.boostFlame, ai.steamSucker }) e.AddComponent<AudioSource>();
+		foreach (var e in new[] { ai.dust, ai.boostFlame, ai.steamSucker }) e.AddComponent<AudioSource>().volume = 0.75f;
 		ai.finishedSkin = new GUISkin();
 		ai.finishedFont = new Font("finished");
 		return root;
@@ -114,7 +116,12 @@ public static class Ships
 		return go;
 	}
 
-	static AudioSource Sound(string name, GameObject parent) => Scenes.Make(name, parent.transform).AddComponent<AudioSource>();
+	static AudioSource Sound(string name, GameObject parent, float volume = 1)
+	{
+		var sound = Scenes.Make(name, parent.transform).AddComponent<AudioSource>();
+		sound.volume = volume;
+		return sound;
+	}
 
 	// An explosion that emits briefly and removes itself.
 	static GameObject Explosion()
@@ -129,7 +136,10 @@ public static class Ships
 	{
 		var go = Engine.Prefab(new GameObject("Rocket"));
 		var body = go.AddComponent<Rigidbody>();
-		go.AddComponent<BoxCollider>().isTrigger = true;
+		// Long enough that, moving 250 a second, it cannot pass a ship between two physics steps.
+		var box = go.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(1, 1, 4);
 		go.AddComponent<Rocket>().explosion = Explosion();
 		Emitter("Trail", go, true);
 		return body;
@@ -139,7 +149,10 @@ public static class Ships
 	{
 		var go = Engine.Prefab(new GameObject("Mine"));
 		var body = go.AddComponent<Rigidbody>();
-		go.AddComponent<BoxCollider>().isTrigger = true;
+		// Tall enough to reach a ship hovering 2 above the track, the mine lying on it.
+		var box = go.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(3, 4, 3);
 		go.AddComponent<mine>().explosion = Explosion();
 		return body;
 	}
@@ -148,7 +161,8 @@ public static class Ships
 	{
 		var go = Engine.Prefab(new GameObject("SmokeBomb"));
 		go.AddComponent<BoxCollider>().isTrigger = true;
-		go.GetComponent<BoxCollider>().size = new Vector3(20, 6, 20);
+		// Across the track and short along it, so the ship that drops it, 5 ahead, is clear of it.
+		go.GetComponent<BoxCollider>().size = new Vector3(20, 6, 4);
 		go.AddComponent<ParticleEmitter>();
 		go.AddComponent<smokeBomb>();
 		Scenes.Make("SmokeBomb", go.transform).AddComponent<MeshRenderer>();

@@ -61,6 +61,12 @@ public static partial class Scenes
 		Vector3 start = corners[0] + new Vector3(95, 2, 7.5f);
 		Checkpoint(n - 1, new Vector3(start.x + 15, 0, corners[0].z), Quaternion.LookRotation(Vector3.right));
 
+		// An item box across the start straight past the line; a healing cloud halfway along the
+		// side after the first bend, on its outer half, off the computers' line.
+		Box("ItemBox", null, new Vector3(start.x + 55, 2, corners[0].z), Quaternion.LookRotation(Vector3.right), new Vector3(TrackWidth, 6, 4), "Untagged", true).AddComponent<Item>();
+		Quaternion side = Quaternion.LookRotation(corners[2] - corners[1]);
+		Box("HealingCloud", null, (corners[1] + corners[2]) / 2 + side * Vector3.right * 15 + Vector3.up * 2, side, new Vector3(16, 6, 20), "Untagged", true).AddComponent<HealingCloud>();
+
 		// Blimp view high over the middle of the loop.
 		var blimpCamera = Make("BlimpCamera");
 		blimpCamera.transform.position = centre + new Vector3(0, 150, -150);
@@ -88,7 +94,9 @@ public static partial class Scenes
 		pause.quitPos = new Vector2(91, 300);
 		pause.yesPos = new Vector2(200, 400);
 		pause.noPos = new Vector2(-60, 400);
-		Make("Music", null, "Music").AddComponent<AudioSource>().Play();
+		var music = Make("Music", null, "Music").AddComponent<AudioSource>();
+		music.volume = 0.4f;
+		music.Play();
 
 		var game = Make("Game");
 		game.AddComponent<GUIText>();

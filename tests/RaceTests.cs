@@ -5,7 +5,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
-using Object = UnityEngine.Object;
+using static Run;
 
 public class RaceTests : IDisposable
 {
@@ -16,31 +16,10 @@ public class RaceTests : IDisposable
 	public void Dispose() => Console.SetError(stderr);
 	void NoExceptions() => Assert.DoesNotContain("Exception", errors.ToString());
 
-	// A race started in the track scene, its Storage set as the menus would.
-	static DataUpdater Race(int players = 1, int computers = 1, int laps = 2, string track = "Alphacross")
-	{
-		Run.Start(track);
-		var storage = GameObject.FindGameObjectsWithTag("Storage")[0].GetComponent<DataUpdater>();
-		storage.players = players;
-		storage.computers = computers;
-		storage.numberOfLaps = laps;
-		if (players > 1) storage.prefab2 = Ships.Player("PlayerShip2");
-		if (players > 2) storage.prefab3 = Ships.Player("PlayerShip3");
-		if (players > 3) storage.prefab4 = Ships.Player("PlayerShip4");
-		return storage;
-	}
-
-	// Enter at the prompt, then the countdown to Go.
-	static void Go() => Run.Commands("wait 1.1", "hold Enter", "wait 0.1", "release Enter", "wait 4");
-
-	static T[] All<T>() where T : Component => Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-	static ShiftShipControl3 Player(int id = 0) => All<ShiftShipControl3>().First(s => (int)s.shipID == id);
-	static AIControl[] Computers => All<AIControl>().Where(a => a.tag == "AI").OrderBy(a => (int)a.shipID).ToArray();
 	static RaceWatcher Watcher => All<RaceWatcher>()[0];
 	static Transform Spawn => GameObject.FindGameObjectsWithTag("Spawn")[0].transform;
 	static object Field(object o, string name) => o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 	static int Laps(int id) => (int)((UnityScript.Lang.Array)Watcher.racers[id])[0];
-	static void Near(Vector3 want, Vector3 got) => Assert.True((want - got).magnitude < 0.1f, got + " is not near " + want);
 
 	// Puts the ship on a checkpoint for a moment, as if driven through it.
 	static void Through(Component ship, int checkpoint)
