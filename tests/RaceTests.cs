@@ -7,15 +7,8 @@ using UnityEngine;
 using Xunit;
 using static Run;
 
-public class RaceTests : IDisposable
+public class RaceTests : LoggedTest
 {
-	// The loop logs a script's exception to standard error and goes on: kept here to be checked.
-	readonly TextWriter stderr = Console.Error;
-	readonly StringWriter errors = new StringWriter();
-	public RaceTests() => Console.SetError(errors);
-	public void Dispose() => Console.SetError(stderr);
-	void NoExceptions() => Assert.DoesNotContain("Exception", errors.ToString());
-
 	static RaceWatcher Watcher => All<RaceWatcher>()[0];
 	static Transform Spawn => GameObject.FindGameObjectsWithTag("Spawn")[0].transform;
 	static object Field(object o, string name) => o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);

@@ -1,6 +1,7 @@
 // Helpers shared by the tests: a run of the example host with its own PlayerPrefs file, a race in a
 // track scene, and the drawing of the last frame. The engine stand-in is one global loop, so tests
 // run one at a time.
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -52,4 +53,14 @@ public static class Run
 
 	public static string Drawn => string.Join("\n", GUI.lastFrame);
 	public static bool Drew(string text) => GUI.lastFrame.Any(l => l.Contains(text));
+}
+
+// The loop logs a script's exception to standard error and goes on: a test of this kind keeps it to be checked.
+public abstract class LoggedTest : IDisposable
+{
+	readonly TextWriter stderr = Console.Error;
+	readonly StringWriter errors = new StringWriter();
+	protected LoggedTest() => Console.SetError(errors);
+	public void Dispose() => Console.SetError(stderr);
+	protected void NoExceptions() => Assert.DoesNotContain("Exception", errors.ToString());
 }

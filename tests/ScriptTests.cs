@@ -5,15 +5,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class ScriptTests : IDisposable
+public class ScriptTests : LoggedTest
 {
-	// The loop logs a script's exception to standard error and goes on: kept here to be checked.
-	readonly TextWriter stderr = Console.Error;
-	readonly StringWriter errors = new StringWriter();
-	public ScriptTests() => Console.SetError(errors);
-	public void Dispose() => Console.SetError(stderr);
-	void NoExceptions() => Assert.DoesNotContain("Exception", errors.ToString());
-
 	// Builds the scene and starts a run in it, with the GameController the intro would have kept.
 	static void Load(Action build)
 	{

@@ -10,15 +10,8 @@ using Xunit;
 using static Run;
 using Object = UnityEngine.Object;
 
-public class ShipSystemTests : IDisposable
+public class ShipSystemTests : LoggedTest
 {
-	// The loop logs a script's exception to standard error and goes on: kept here to be checked.
-	readonly TextWriter stderr = Console.Error;
-	readonly StringWriter errors = new StringWriter();
-	public ShipSystemTests() => Console.SetError(errors);
-	public void Dispose() => Console.SetError(stderr);
-	void NoExceptions() => Assert.DoesNotContain("Exception", errors.ToString());
-
 	// A race of the player alone, at Go; the player's ship.
 	static ShiftShipControl3 Started(int players = 1)
 	{
