@@ -73,7 +73,7 @@ namespace UnityEngine
 			return new Rect(r.x + o.x, r.y + o.y, r.width, r.height);
 		}
 		static void Record(string kind, Rect r, string what) =>
-			drawing.Add(kind + " " + Place(r) + " " + what + (color.a < 1 ? " alpha " + color.a.ToString("0.##") : "")
+			drawing.Add(kind + " " + Place(r) + " " + what.Replace("\n", "\\n") + (color.a < 1 ? " alpha " + color.a.ToString("0.##") : "")
 				+ (Mathf.Abs(turn) > 0.01f ? " turned " + turn.ToString("0.#") + " about " + pivot : ""));
 		internal static float turn;
 		internal static Vector2 pivot;
