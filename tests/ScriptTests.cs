@@ -57,14 +57,14 @@ public class ScriptTests : LoggedTest
 		Assert.Empty(GUI.lastFrame);
 		t.enabled = true; // as Game does at "Go": it counts from here
 		Program.Frames(1.5f);
-		Assert.Matches(@"^label \(10, 10, 300, 200\) Time Elapsed: 1\.4[89]\d \n$", Run.Drawn);
+		Assert.Matches(@"^label \(10, 10, 300, 200\) Time Elapsed: 1\.4[89]\d \\n$", Run.Drawn);
 		t.SendMessage("passedCheckpoint");
 		Program.Frames(1);
-		Assert.Matches(@"Time Elapsed: 1\.4[89]\d \nTime Elapsed: 2\.4[89]\d \n$", Run.Drawn);
+		Assert.Matches(@"Time Elapsed: 1\.4[89]\d \\nTime Elapsed: 2\.4[89]\d \\n$", Run.Drawn);
 
 		ship.velocity = new Vector3(0, 0, 10);
 		for (int i = 0; i < 180 && !Run.Drew("Finish Time"); i++) Program.Frames(Program.FrameTime);
-		Assert.Matches(@"Time Elapsed: 1\.4[89]\d \nTime Elapsed: 4\.\d+ \nFinish Time: 4\.[34]\d\d$", Run.Drawn);
+		Assert.Matches(@"Time Elapsed: 1\.4[89]\d \\nTime Elapsed: 4\.\d+ \\nFinish Time: 4\.[34]\d\d$", Run.Drawn);
 		Program.Frames(0.1f);
 		Assert.Equal("AlphacrossIndex", Application.loadedLevelName); // GameController's CompletedRace
 		NoExceptions();
