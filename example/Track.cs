@@ -22,16 +22,13 @@ public static partial class Scenes
 	{
 		// The menus keep their Storage into the race; this one, for a race started here, removes
 		// itself on Awake when that one is already there.
-		var storage = Make("Storage", null, "Storage").AddComponent<DataUpdater>();
+		var storage = Storage(Make("Storage", null, "Storage"));
 		storage.players = 1;
 		storage.computers = 3;
 		storage.numberOfLaps = laps;
 		storage.track = name;
 		storage.difficulty = "medium";
 		storage.prefab1 = Ships.Player("PlayerShip1");
-		storage.comPreFab1 = Ships.Computer("ComputerShip1");
-		storage.comPreFab2 = Ships.Computer("ComputerShip2");
-		storage.comPreFab3 = Ships.Computer("ComputerShip3");
 
 		// Pieces along the loop, each as long as its side plus the corners; walls outside every
 		// side, and inside it between the corners. Checkpoints halfway along each side after the

@@ -40,7 +40,18 @@ namespace UnityEngine
 		public static void Load(string name) { pendingLevel = name; LoadPending(); }
 
 		internal static IEnumerable<GameObject> Live() => all.Where(g => g.InScene).ToList();
-		static IEnumerable<MonoBehaviour> Scripts() => Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => !b.destroyed).ToList();
+		static IEnumerable<MonoBehaviour> Scripts() => InScene<MonoBehaviour>();
+
+		// The live components of a type on the objects in the scene.
+		internal static List<T> InScene<T>() where T : Component
+		{
+			var found = new List<T>();
+			foreach (var g in all)
+				if (g.InScene)
+					foreach (var c in g.components)
+						if (c is T t && !c.destroyed) found.Add(t);
+			return found;
+		}
 
 		// One frame of dt seconds, in Unity's order.
 		public static void Frame(float dt)

@@ -103,7 +103,7 @@ namespace UnityEngine
 		internal static void BeginFrame() { drawing.Clear(); groups.Clear(); color = Color.white; turn = 0; }
 		internal static void EndFrame()
 		{
-			foreach (var t in Engine.Live().SelectMany(g => g.components).OfType<GUIText>().Where(t => t.enabled && t.text.Length > 0))
+			foreach (var t in Engine.InScene<GUIText>().Where(t => t.enabled && t.text.Length > 0))
 				drawing.Add("guitext " + t.name + " \"" + t.text.Replace("\n", "\\n").Replace("\t", "\\t") + "\" " + t.material.color);
 			lastFrame = drawing.ToList();
 			click = null;

@@ -96,16 +96,6 @@ namespace UnityEngine
 		static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-		// The components of a type on the objects in the scene.
-		static List<T> InScene<T>() where T : Component
-		{
-			var found = new List<T>();
-			foreach (var g in Engine.all)
-				foreach (var c in g.components)
-					if (c is T t && !c.destroyed && g.InScene) found.Add(t);
-			return found;
-		}
-
 		static List<Collider> Colliders()
 		{
 			Collider.made.RemoveAll(c => c.destroyed);
@@ -210,8 +200,8 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			float dt = Time.fixedDeltaTime;
-			foreach (var e in InScene<ParticleEmitter>()) e.Tick(dt);
-			foreach (var body in InScene<Rigidbody>())
+			foreach (var e in Engine.InScene<ParticleEmitter>()) e.Tick(dt);
+			foreach (var body in Engine.InScene<Rigidbody>())
 			{
 				body.velocity *= Mathf.Clamp01(1 - body.drag * dt);
 				body.transform.position += body.velocity * dt;
