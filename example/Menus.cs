@@ -65,7 +65,7 @@ public static partial class Scenes
 
 		// Layout: x is measured from the right edge of the screen, y from the top.
 		menu.multiplayerButtonOffset = new Vector2(700, 150);
-		menu.newButtonOffset = new Vector2(780, 300);
+		menu.newButtonOffset = new Vector2(700, 300);
 		menu.quitButtonOffset = new Vector2(700, 520);
 		menu.menuSubBackOffset = new Vector2(700, 100);
 		menu.menuTrackSelectOffset = new Vector2(620, 130);

@@ -4,7 +4,7 @@ using UnityScript.Lang;
 [RequireComponent(typeof(Rigidbody))]
 public class AIControl : MonoBehaviour
 {
-	private Vector2 surfaceNormal = Vector2.up;
+	private Vector3 surfaceNormal = Vector3.up;
 
 	public float checkDist = 10;
 	public Transform vModel;
@@ -236,7 +236,7 @@ public class AIControl : MonoBehaviour
 			Physics.solverIterationCount = 2;
 
 			// ground height checker
-			if (Physics.Raycast(transform.localPosition, -transform.up, out hit, checkDist * 10)) {
+			if (Physics.Raycast(transform.position, -transform.up, out hit, checkDist * 10)) {
 
 				// Very close to the ground, the ship is lifted a little before the height bands
 				// below are applied.
@@ -379,7 +379,7 @@ public class AIControl : MonoBehaviour
 		{
 			// A dead ship falls along the last surface normal until it is within 0.5 of the
 			// ground, then stops.
-			if (Physics.Raycast(transform.localPosition, (Vector3)(-surfaceNormal), out hit, checkDist * 1000))
+			if (Physics.Raycast(transform.position, (Vector3)(-surfaceNormal), out hit, checkDist * 1000))
 			{
 				if (hit.distance < 0.5f)
 				GetComponent<Rigidbody>().velocity = Vector2.zero;

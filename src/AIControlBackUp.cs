@@ -118,8 +118,8 @@ public class AIControlBackUp : MonoBehaviour
 
 	public void OnTriggerEnter(Collider other)
 	{
-		// Any trigger without a CheckpointTriggerScript makes the GetComponent result null here.
-		if (other.gameObject.GetComponent<CheckpointTriggerScript>().checkVal == currWay)
+		// Only waypoints carry a CheckpointTriggerScript.
+		if (other.tag == "Waypoint" && other.gameObject.GetComponent<CheckpointTriggerScript>().checkVal == currWay)
 		nextWaypoint();
 	}
 
@@ -133,7 +133,7 @@ public class AIControlBackUp : MonoBehaviour
 
 		// ground height checker
 		RaycastHit hit;
-		if (Physics.Raycast(transform.localPosition, -(Vector3)surfaceNormal, out hit, checkDist * 1000)) {
+		if (Physics.Raycast(transform.position, -(Vector3)surfaceNormal, out hit, checkDist * 1000)) {
 
 			if (hit.distance < 0.5f)
 			transform.Translate(0, 0.05f, 0);

@@ -234,9 +234,7 @@ public class Inventory : MonoBehaviour {
 		var pos = transform.position;
 		GameObject newSmokeBomb;
 		
-		// The ray starts at the local position, which equals the world position only for an
-		// unparented ship.
-		if(Physics.Raycast(transform.localPosition,-transform.up, out hit, 10) && hit.transform.parent != null)
+		if(Physics.Raycast(transform.position,-transform.up, out hit, 10) && hit.transform.parent != null)
 		{
 			if(hit.transform.parent.transform.tag == "Track" && hit.distance != 0.1f)
 			{
@@ -259,7 +257,7 @@ public class Inventory : MonoBehaviour {
 		var pos = transform.position;
 		Rigidbody newMine;
 		
-		if(Physics.Raycast(transform.localPosition,-transform.up, out hit, 10) && hit.transform.parent != null)
+		if(Physics.Raycast(transform.position,-transform.up, out hit, 10) && hit.transform.parent != null)
 		{
 			if(hit.transform.parent.transform.tag == "Track" && hit.distance != 0.1f)
 			{

@@ -41,8 +41,8 @@ public class Item : MonoBehaviour {
 		if(car.transform.tag == "Player")
 		{
 			dynamic inventory = (car.transform.GetComponent("Inventory"));
-			// The box spends no health, unlike the get-item button.
-			if(inventory.canAddItem())
+			// The box spends no health, unlike the get-item button, and needs a free item slot.
+			if(inventory.canAddItem() && inventory.getItemCount() < inventory.getItemSlots())
         		((Inventory) inventory).addItem(itemSelector());
 		}
     }

@@ -75,14 +75,14 @@ public class MenuScreen : MonoBehaviour {
 		
 	// logo width and height
 	private float logoWidth;
-	private int newButtonWidth = 467;
+	private float newButtonWidth;
 	private float multiplayerButtonWidth;
 	private float scoresButtonWidth;
 	private float quitButtonWidth;
 	private float menuBGWidth;
 	
 	private float logoHeight;
-	private int newButtonHeight = 196;
+	private float newButtonHeight;
 	private float multiplayerButtonHeight;
 	private float scoresButtonHeight;
 	private float quitButtonHeight;
@@ -304,12 +304,14 @@ public class MenuScreen : MonoBehaviour {
 	public MenuScreen() {
 		// sizes scaled down from the texture sizes
 		logoWidth = 600 / scale;
+		newButtonWidth = 467 / scale;
 		multiplayerButtonWidth = 467 / scale;
 		scoresButtonWidth = 467 / scale;
 		quitButtonWidth = 467 / scale;
 		menuBGWidth = 1325 / scale;
 		
 		logoHeight = 200 / scale;
+		newButtonHeight = 196 / scale;
 		multiplayerButtonHeight = 196 / scale;
 		scoresButtonHeight = 196 / scale;
 		quitButtonHeight = 196 / scale;

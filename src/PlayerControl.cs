@@ -28,12 +28,19 @@ public class PlayerControl : MonoBehaviour
 	Vector3 gVelocity = Vector3.zero;
 	
 	object surfaceNormal;
+	// a release of the item button, seen once in its frame, waits here for the next physics step
+	bool itemReleased = false;
 	
 	void Start()
 	{
 		surfaceNormal = this.transform.up;
 		shipInventory = this.transform.GetComponent("Inventory");
 		this.shipHealthSystem = this.transform.transform.GetComponent("HealthSystem");
+	}
+
+	void Update()
+	{
+		if(Input.GetButtonUp("item")) itemReleased = true;
 	}
 	
 
@@ -78,7 +85,8 @@ public class PlayerControl : MonoBehaviour
 		if (Input.GetButton("Jump"))
 			rigidbody.velocity = rigidbody.velocity - ((rigidbody.velocity/2f) * Time.deltaTime);
 
-		if(Input.GetButtonUp("item")){
+		if(itemReleased){
+			itemReleased = false;
 			shipInventory.GetType().GetMethod("useItem").Invoke(shipInventory, new object[] { });
 		}
 	

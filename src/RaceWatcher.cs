@@ -54,11 +54,12 @@ public class RaceWatcher : MonoBehaviour
 			for (int a=0; a<(rankings.length-1); a++) {
 				// Progress score is laps times checkpoint count plus next checkpoint index; with 5
 				// checkpoints, lap 2 at checkpoint 3 scores 13.
-				fullPoints1 = (((((dynamic)racers[a])[LAPS])*checkpoints.length )+ (((dynamic)racers[a])[CHECKPOINT]));
-				fullPoints2 = (((((dynamic)racers[a+1])[LAPS])*checkpoints.length )+ (((dynamic)racers[a+1])[CHECKPOINT]));
-				// Only a tie between neighbours in the current order triggers a full re-sort, so a
-				// racer overtaking without a tie is picked up only at the next tie.
-				if (fullPoints1==fullPoints2){
+				// Neighbours in the current ranking, a and a+1, by their racer ids.
+				fullPoints1 = (((((dynamic)racers[(int)((dynamic)rankings[a])[ID]])[LAPS])*checkpoints.length )+ (((dynamic)racers[(int)((dynamic)rankings[a])[ID]])[CHECKPOINT]));
+				fullPoints2 = (((((dynamic)racers[(int)((dynamic)rankings[a+1])[ID]])[LAPS])*checkpoints.length )+ (((dynamic)racers[(int)((dynamic)rankings[a+1])[ID]])[CHECKPOINT]));
+				// A racer level with or past the one ranked above it triggers a full re-sort; a tie
+				// is settled there by distance to the next checkpoint.
+				if (fullPoints1<=fullPoints2){
 					orderChanged=true;
 					updateRanking();
 					break;

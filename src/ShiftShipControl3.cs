@@ -38,7 +38,7 @@ public class ShiftShipControl3 : MonoBehaviour
 	public float rSpeed = 80; // Rotation Speed
 	public int minRSpeed = 30; // Min Rotation Speed
 	public float rSpeedIncrements = 1; // Rotation Speed Increments from zero to max
-	private int currentRSpeed = 0; // current Rotation Speed
+	private float currentRSpeed = 0; // current Rotation Speed
 
 	public float brakeTurnMultiplier = 1.1f; // Rotation Speed Multiplier when breaking
 	public float tiltAngle = 30; // Max tilt angle
@@ -154,8 +154,10 @@ public class ShiftShipControl3 : MonoBehaviour
 
 	public void OnCollisionExit(Collision collision)
 	{
-		collidedWithWall = false;
-		scrapeSound.Stop();
+		if(collision.transform.parent != null && collision.transform.parent.transform.tag == "Wall"){
+			collidedWithWall = false;
+			scrapeSound.Stop();
+		}
 	}
 
 	public void determineGUIPos(){
@@ -350,7 +352,7 @@ public class ShiftShipControl3 : MonoBehaviour
 	  	Physics.solverIterationCount = 7; // If the ship starts acting weird reduce this number.
 	  	
 	  	// do a ray check in the direction of the gravity you want to use
-	  	if(Physics.Raycast(transform.localPosition, transform.up* -1, out hit, checkDist*10)){
+	  	if(Physics.Raycast(transform.position, transform.up* -1, out hit, checkDist*10)){
 		  	// Hover height is kept in a band by nudging the transform directly: above 5 it snaps
 		  	// down to 4.9, between 2.075 and 5 it sinks by 0.1 scaled with distance, below 0.5 it
 		  	// is pushed up to 0.51, and between 0.5 and 1.925 it rises slowly. Inside about 1.925
@@ -414,10 +416,8 @@ public class ShiftShipControl3 : MonoBehaviour
 		  		if(axis < 0) {currentRSpeed = minRSpeed * -1;} else currentRSpeed = minRSpeed;
 		  	}
 		  	
-		 	// currentRSpeed is an int, so with the default rSpeedIncrements of 1 and a partial
-		 	// axis such as 0.5 the cast drops the fraction and the speed never grows past its
-		 	// current value.
-		 	currentRSpeed = (int)(currentRSpeed + rSpeedIncrements * axis);
+		 	// A partial axis such as 0.5 grows the speed by that part of rSpeedIncrements.
+		 	currentRSpeed = currentRSpeed + rSpeedIncrements * axis;
 		  	if(currentRSpeed > rSpeed) currentRSpeed = (int)rSpeed; 
 		  	else if(currentRSpeed < rSpeed*-1) currentRSpeed = (int)(rSpeed*-1);
 		}
@@ -591,7 +591,7 @@ public class ShiftShipControl3 : MonoBehaviour
 			vMatrix *= 0;
 		}
 	    
-	  }else if(Physics.Raycast(transform.localPosition, -surfaceNormal, out hit, checkDist*1000)){ // Kill function.. the ship dies
+	  }else if(Physics.Raycast(transform.position, -surfaceNormal, out hit, checkDist*1000)){ // Kill function.. the ship dies
 	    if(hit.distance < 0.5f)
 	    	rigidbody.velocity = Vector3.zero;
 	    else{

@@ -56,6 +56,7 @@ public class MenuTests
 		Run.Start("AlphacrossIndex");
 		Menu("U");
 		Assert.True(Run.Drew("[menuMultiplayerLit]"));
+		Assert.True(Run.Drew("texture (324, 300, 311.3, 130.7) [menuSinglePlayer]")); // scaled as the other buttons
 		Menu("DS");
 		// track, computers up to 8, difficulty; down from Next wraps to the top, up from Back skips Next
 		Menu("RDRRRRDRDD");

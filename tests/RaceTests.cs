@@ -270,6 +270,13 @@ public class RaceTests : LoggedTest
 		Assert.Equal(new[] { 2, 3, 1 }, new[] { player.rank, coms[0].rank, coms[1].rank });
 		Assert.Equal(105, coms[0].maxSpeedWithoutBoost);
 		Assert.Equal(90, coms[1].maxSpeedWithoutBoost);
+
+		// The last passes the player, never level with the racer next to it by id: the next frame ranks it.
+		Set(0, 0, 3); Set(1, 2, 2); Set(2, 0, 2);
+		watcher.updateRanking();
+		Set(2, 1, 0);
+		Run.Commands("wait 0.02");
+		Assert.Equal(new[] { 3, 1, 2 }, new[] { player.rank, coms[0].rank, coms[1].rank });
 	}
 
 	[Fact]

@@ -166,7 +166,7 @@ public class ScriptTests : LoggedTest
 		Inventory inventory = null;
 		Load(() =>
 		{
-			Time.fixedDeltaTime = 0.01f; // a fixed step every frame: the item button is read in FixedUpdate
+			Time.fixedDeltaTime = 0.01f; // one or two fixed steps a frame
 			var mine = Engine.Prefab(new GameObject("Mine")).AddComponent<Rigidbody>();
 			Box(Obj("Road", new Vector3(0, -3, 0), null, "Track"), new Vector3(1000, 1, 1000));
 			var s = Obj("Ship", Vector3.zero);
@@ -210,12 +210,15 @@ public class ScriptTests : LoggedTest
 		Input.SetAxis("Horizontal1", 0);
 		Assert.Equal(60, ship.eulerAngles.y, 0);
 
+		// Two mines held; let go on a long frame of five fixed steps, the button uses one.
+		inventory.items.Push("mine");
 		inventory.items.Push("mine");
 		Input.SetButton("item", true);
 		Program.Frames(Program.FrameTime);
 		Input.SetButton("item", false);
+		Engine.Frame(0.05f);
 		Program.Frames(Program.FrameTime);
-		Assert.Equal(0, inventory.items.length);
+		Assert.Equal(1, inventory.items.length);
 		Assert.True(inventory.deployMineSound.isPlaying);
 		Near(ship.position - ship.forward * 5, GameObject.Find("Mine(Clone)").transform.position, 0.5f);
 		NoExceptions();

@@ -257,6 +257,12 @@ public class ShipSystemTests : LoggedTest
 		Press("getItem1");
 		Assert.Equal(15, health.shipHealth);
 		Assert.Equal(held2, inventory.items[0]);
+
+		// An item box gives nothing while the one slot is full.
+		health.shipHealth = 100;
+		ship.transform.position = GameObject.Find("ItemBox").transform.position;
+		Commands("wait 0.1");
+		Assert.Equal(new[] { held2 }, inventory.items.Cast<object>());
 		NoExceptions();
 	}
 
