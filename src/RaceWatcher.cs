@@ -55,8 +55,10 @@ public class RaceWatcher : MonoBehaviour
 				// Progress score is laps times checkpoint count plus next checkpoint index; with 5
 				// checkpoints, lap 2 at checkpoint 3 scores 13.
 				// Neighbours in the current ranking, a and a+1, by their racer ids.
-				fullPoints1 = (((((dynamic)racers[(int)((dynamic)rankings[a])[ID]])[LAPS])*checkpoints.length )+ (((dynamic)racers[(int)((dynamic)rankings[a])[ID]])[CHECKPOINT]));
-				fullPoints2 = (((((dynamic)racers[(int)((dynamic)rankings[a+1])[ID]])[LAPS])*checkpoints.length )+ (((dynamic)racers[(int)((dynamic)rankings[a+1])[ID]])[CHECKPOINT]));
+				dynamic racer1 = racers[(int)((dynamic)rankings[a])[ID]];
+				dynamic racer2 = racers[(int)((dynamic)rankings[a+1])[ID]];
+				fullPoints1 = ((racer1[LAPS]*checkpoints.length )+ racer1[CHECKPOINT]);
+				fullPoints2 = ((racer2[LAPS]*checkpoints.length )+ racer2[CHECKPOINT]);
 				// A racer level with or past the one ranked above it triggers a full re-sort; a tie
 				// is settled there by distance to the next checkpoint.
 				if (fullPoints1<=fullPoints2){
