@@ -296,14 +296,14 @@ public class AIControl : MonoBehaviour
 
 			vMatrix += -Vector3.up * dForce * Time.deltaTime;
 
-			Vector3 temp = vMatrix;
+			Vector3 startVelocity = vMatrix;
 
 			// Boost only on a near-straight line (under 10 degrees to the waypoint), with enough
 			// health and no smoke; each boosted frame costs boostCost health.
 			if (Mathf.Abs(turn() * rotDamper) < 10 && (shipHealthSystem.shipHealth > minHealthToBoost && smoked != APPEAR))
 			{
 				boostFlame.particleEmitter.emit = true; // boost fire rendering
-				if (temp.sqrMagnitude > Mathf.Pow(maxSpeedWithBoost, 2))
+				if (startVelocity.sqrMagnitude > Mathf.Pow(maxSpeedWithBoost, 2))
 					move(boostMultiplyerAfterBoost);
 				else
 					move( boostMultiplyer ); // boost
@@ -314,7 +314,7 @@ public class AIControl : MonoBehaviour
 			{
 				// Without boost, thrust stops once speed exceeds maxSpeedWithoutBoost, so drag
 				// alone slows the ship back down.
-				if (!(temp.sqrMagnitude > Mathf.Pow(maxSpeedWithoutBoost, 2)))
+				if (!(startVelocity.sqrMagnitude > Mathf.Pow(maxSpeedWithoutBoost, 2)))
 					move (1f);
 
 				boostFlame.particleEmitter.emit = false;
@@ -349,23 +349,23 @@ public class AIControl : MonoBehaviour
 			vMatrix.y = 0;
 
 			// fun stuff
-			float TurnDmg = turn();
-			float Angular = Time.deltaTime * rSpeed * TurnDmg;
+			float turnAmount = turn();
+			float Angular = Time.deltaTime * rSpeed * turnAmount;
 
 			// In bends sharper than angleToBrake while faster than speedToBrake, the ship brakes
 			// and turns harder.
-			if (Mathf.Abs(TurnDmg * rotDamper) > angleToBrake && vMatrix.z > speedToBrake)
+			if (Mathf.Abs(turnAmount * rotDamper) > angleToBrake && vMatrix.z > speedToBrake)
 			{
-				this.brake(temp);
+				this.brake(startVelocity);
 				Angular *= brakeTurnMultiplier;
 			}
 
-			Quaternion ductAngular = Quaternion.AngleAxis(Angular, transform.up);
+			Quaternion turnRotation = Quaternion.AngleAxis(Angular, transform.up);
 
-			transform.rotation = ductAngular * transform.rotation;
+			transform.rotation = turnRotation * transform.rotation;
 
 			// ship rotation and tilt in direction of travel
-			Quaternion tiltDegree = Quaternion.Euler(0, 0, tiltAngle * (TurnDmg * -1 ));
+			Quaternion tiltDegree = Quaternion.Euler(0, 0, tiltAngle * (turnAmount * -1 ));
 			// The model leans against the turn direction, tiltAngle degrees per unit of turn.
 			vModel.localRotation = Quaternion.Slerp(vModel.localRotation, tiltDegree, Time.deltaTime * 3);
 
@@ -397,12 +397,12 @@ public class AIControl : MonoBehaviour
 		}
 
 		// Dust emission rises one for one with forward speed above 15 and is zero below it.
-		float exhaustLimit = vMatrix.z - 15;
+		float dustEmission = vMatrix.z - 15;
 
-		if (exhaustLimit < 0)
-		exhaustLimit = 0;
+		if (dustEmission < 0)
+		dustEmission = 0;
 
-		dust.particleEmitter.maxEmission = exhaustLimit;
-		dust.particleEmitter.minEmission = exhaustLimit;
+		dust.particleEmitter.maxEmission = dustEmission;
+		dust.particleEmitter.minEmission = dustEmission;
 	}
 }

@@ -101,14 +101,14 @@ public class AIControlBackUp : MonoBehaviour
 		float playerAngular = transform.localRotation.y * (180 / Mathf.PI);
 		int left = -1;
 		int right = 1;
-		float ul = playerAngular - desiredAngular;
+		float angleDiff = playerAngular - desiredAngular;
 		print(currWay);
 		// Steering is three-valued: -1 for left, 1 for right, and 0 within a 5 unit dead zone.
-		if (ul > 5)
+		if (angleDiff > 5)
 		{
 			return left;
 		}
-		else if (ul < -5)
+		else if (angleDiff < -5)
 		{
 			return right;
 		}
@@ -205,15 +205,15 @@ public class AIControlBackUp : MonoBehaviour
 		vMatrix.y = 0;
 
 		// fun stuff
-		int TurnDmg = turn();
+		int turnAmount = turn();
 		// Turn rate is always plus or minus rSpeed degrees per second, or zero.
-		float Angular = TurnDmg * Time.deltaTime * rSpeed;
+		float Angular = turnAmount * Time.deltaTime * rSpeed;
 
-		Quaternion ductAngular = Quaternion.AngleAxis(Angular, transform.up);
+		Quaternion turnRotation = Quaternion.AngleAxis(Angular, transform.up);
 
-		transform.rotation = ductAngular * transform.rotation;
+		transform.rotation = turnRotation * transform.rotation;
 
-		Quaternion tiltDegree = Quaternion.Euler(0, 0, TurnDmg * -1 * tiltAngle);
+		Quaternion tiltDegree = Quaternion.Euler(0, 0, turnAmount * -1 * tiltAngle);
 		vModel.localRotation = Quaternion.Slerp(vModel.localRotation, tiltDegree, Time.deltaTime * 3);
 
 		GetComponent<Rigidbody>().velocity = transform.TransformDirection(vMatrix);

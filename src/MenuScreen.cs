@@ -785,19 +785,19 @@ public class MenuScreen : MonoBehaviour {
 	// MenuAIracers
 	public void MenuAIracers() {
 		Texture2D texture =  null;
-		Texture2D texture2 = null;
-		Texture2D texture3 = null;
+		Texture2D rightArrow = null;
+		Texture2D leftArrow = null;
 		
 		
 		if (selections[currentSelection] == menuAIracers)
 		{
 			texture = menuAIracersLit;
-			texture3 = menuLeftArrowLit;
-			texture2 = menuRightArrowLit;
+			leftArrow = menuLeftArrowLit;
+			rightArrow = menuRightArrowLit;
 		} else {
 			texture = menuAIracers;
-			texture3 = menuLeftArrow;
-			texture2 = menuRightArrow;
+			leftArrow = menuLeftArrow;
+			rightArrow = menuRightArrow;
 			
 		}
 		// Horizontal positions are measured from the right edge of the camera: x is
@@ -809,10 +809,10 @@ public class MenuScreen : MonoBehaviour {
 		// Arrows are placed relative to their row. The left arrow is shifted left and the right
 		// arrow right by the shared arrow offsets.
 		GUI.DrawTexture(new Rect(camera.pixelWidth - menuAIracersOffset.x - menuLeftArrowOffset.x, menuAIracersOffset.y + menuLeftArrowOffset.y, 
-			menuLeftArrowWidth, menuLeftArrowHeight), texture3);
+			menuLeftArrowWidth, menuLeftArrowHeight), leftArrow);
 			
 		GUI.DrawTexture(new Rect(camera.pixelWidth - menuAIracersOffset.x + menuRightArrowOffset.x, menuAIracersOffset.y+ menuRightArrowOffset.y, 
-			menuRightArrowWidth, menuRightArrowHeight), texture2);
+			menuRightArrowWidth, menuRightArrowHeight), rightArrow);
 	}
 	
 	public void MenuBackButton() {
@@ -829,26 +829,26 @@ public class MenuScreen : MonoBehaviour {
 	
 	public void MenuDifficulty() {
 		Texture2D texture =  null;
-		Texture2D texture2 =  null;
-		Texture2D texture3 =  null;
+		Texture2D rightArrow =  null;
+		Texture2D leftArrow =  null;
 		if (selections[currentSelection] == menuDifficulty)
 		{
 			texture = menuDifficultyLit;
-			texture3 = menuLeftArrowLit;
-			texture2 = menuRightArrowLit;
+			leftArrow = menuLeftArrowLit;
+			rightArrow = menuRightArrowLit;
 		} else {
 			texture = menuDifficulty;
-			texture3 = menuLeftArrow;
-			texture2 = menuRightArrow;
+			leftArrow = menuLeftArrow;
+			rightArrow = menuRightArrow;
 		}
 		GUI.DrawTexture(new Rect(camera.pixelWidth - menuDifficultyOffset.x, menuDifficultyOffset.y, 
 			menuDifficultyWidth, menuDifficultyHeight), texture);
 			
 		GUI.DrawTexture(new Rect(camera.pixelWidth - menuDifficultyOffset.x - menuLeftArrowOffset.x, menuDifficultyOffset.y + menuLeftArrowOffset.y, 
-			menuLeftArrowWidth, menuLeftArrowHeight), texture3);
+			menuLeftArrowWidth, menuLeftArrowHeight), leftArrow);
 			
 		GUI.DrawTexture(new Rect(camera.pixelWidth - menuDifficultyOffset.x + menuRightArrowOffset.x, menuDifficultyOffset.y+menuRightArrowOffset.y, 
-			menuRightArrowWidth, menuRightArrowHeight), texture2);
+			menuRightArrowWidth, menuRightArrowHeight), rightArrow);
 	}
 		
 	public void MenuNextButton() {
@@ -879,27 +879,27 @@ public class MenuScreen : MonoBehaviour {
 	
 	public void MenuPlayerSelect() {
 		Texture2D texture =  null;
-		Texture2D texture2 =  null;
-		Texture2D texture3 =  null;
+		Texture2D rightArrow =  null;
+		Texture2D leftArrow =  null;
 		
 		if (selections[currentSelection] == menuPlayerSelect) {
 			texture = menuPlayerSelectLit;
-			texture3 = menuLeftArrowLit;
-			texture2 = menuRightArrowLit;
+			leftArrow = menuLeftArrowLit;
+			rightArrow = menuRightArrowLit;
 		} else {
 			texture = menuPlayerSelect;
-			texture3 = menuLeftArrow;
-			texture2 = menuRightArrow;
+			leftArrow = menuLeftArrow;
+			rightArrow = menuRightArrow;
 		}
 		// The player row label is nudged 30 pixels right of its offset.
 		GUI.DrawTexture(new Rect(camera.pixelWidth - menuPlayerSelectOffset.x + 30, menuPlayerSelectOffset.y, 
 			menuPlayerSelectWidth, menuPlayerSelectHeight), texture);
 			
 		GUI.DrawTexture(new Rect(camera.pixelWidth - menuPlayerSelectOffset.x - menuLeftArrowOffset.x, menuPlayerSelectOffset.y + menuLeftArrowOffset.y, 
-			menuLeftArrowWidth, menuLeftArrowHeight), texture3);
+			menuLeftArrowWidth, menuLeftArrowHeight), leftArrow);
 			
 		GUI.DrawTexture(new Rect(camera.pixelWidth - menuPlayerSelectOffset.x + menuRightArrowOffset.x, menuPlayerSelectOffset.y+menuRightArrowOffset.y, 
-			menuRightArrowWidth, menuRightArrowHeight), texture2);
+			menuRightArrowWidth, menuRightArrowHeight), rightArrow);
 		
 		
 	}				
@@ -916,26 +916,26 @@ public class MenuScreen : MonoBehaviour {
 	
 	public void MenuTrackSelect() {
 		Texture2D texture =  null;
-		Texture2D texture2 =  null;
-		Texture2D texture3 =  null;
+		Texture2D rightArrow =  null;
+		Texture2D leftArrow =  null;
 		
 		if (selections[currentSelection] == menuTrackSelect) {
 			texture = menuTrackSelectLit;
-			texture3 = menuLeftArrowLit;
-			texture2 = menuRightArrowLit;
+			leftArrow = menuLeftArrowLit;
+			rightArrow = menuRightArrowLit;
 		} else {
 			texture = menuTrackSelect;
-			texture3 = menuLeftArrow;
-			texture2 = menuRightArrow;
+			leftArrow = menuLeftArrow;
+			rightArrow = menuRightArrow;
 		}
 		GUI.DrawTexture(new Rect(camera.pixelWidth - menuTrackSelectOffset.x, menuTrackSelectOffset.y, 
 			menuTrackSelectWidth, menuTrackSelectHeight), texture);
 			
 		GUI.DrawTexture(new Rect(camera.pixelWidth - menuTrackSelectOffset.x - menuLeftArrowOffset.x - menuTrackLeftArrowExtraOffset.x, menuTrackSelectOffset.y + menuLeftArrowOffset.y + menuTrackLeftArrowExtraOffset.y, 
-			menuLeftArrowWidth, menuLeftArrowHeight), texture3);
+			menuLeftArrowWidth, menuLeftArrowHeight), leftArrow);
 			
 		GUI.DrawTexture(new Rect(camera.pixelWidth - menuTrackSelectOffset.x + menuRightArrowOffset.x + menuTrackRightArrowExtraOffset.x, menuTrackSelectOffset.y + menuRightArrowOffset.y + menuTrackRightArrowExtraOffset.y, 
-			menuRightArrowWidth, menuRightArrowHeight), texture2);
+			menuRightArrowWidth, menuRightArrowHeight), rightArrow);
 		
 		
 	}	
@@ -1043,15 +1043,15 @@ public class MenuScreen : MonoBehaviour {
 	
 	public void MenuRacer() {
 		Texture2D texture =  null;
-		Texture2D texture2 =  null;
-		Texture2D texture3 =  null;
+		Texture2D rightArrow =  null;
+		Texture2D leftArrow =  null;
 		
 		if (selections[currentSelection] == racerTextures) {
-			texture3 = menuLeftArrowLit;
-			texture2 = menuRightArrowLit;
+			leftArrow = menuLeftArrowLit;
+			rightArrow = menuRightArrowLit;
 		} else {
-			texture3 = menuLeftArrow;
-			texture2 = menuRightArrow;
+			leftArrow = menuLeftArrow;
+			rightArrow = menuRightArrow;
 		}
 		
 		// racerID must be a valid index into racerTextures. It wraps within range in Update, and
@@ -1062,10 +1062,10 @@ public class MenuScreen : MonoBehaviour {
 			racerWidth, racerHeight), texture);
 			
 		GUI.DrawTexture(new Rect(camera.pixelWidth - racerOffset.x - menuLeftArrowOffset.x + racerLeftArrowExtraOffset.x, racerOffset.y + menuLeftArrowOffset.y + racerLeftArrowExtraOffset.y, 
-			menuLeftArrowWidth, menuLeftArrowHeight), texture3);
+			menuLeftArrowWidth, menuLeftArrowHeight), leftArrow);
 			
 		GUI.DrawTexture(new Rect(camera.pixelWidth - racerOffset.x + menuRightArrowOffset.x + racerRightArrowExtraOffset.x, racerOffset.y+menuRightArrowOffset.y + racerRightArrowExtraOffset.y, 
-			menuRightArrowWidth, menuRightArrowHeight), texture2);
+			menuRightArrowWidth, menuRightArrowHeight), rightArrow);
 			
 			
 	}
@@ -1091,15 +1091,15 @@ public class MenuScreen : MonoBehaviour {
 	
 	public void HintTextures() {
 		Texture2D texture =  null;
-		Texture2D texture2 =  null;
-		Texture2D texture3 =  null;
+		Texture2D rightArrow =  null;
+		Texture2D leftArrow =  null;
 		
 		if (selections[currentSelection] == hintTextures) {
-			texture3 = menuLeftArrowLit;
-			texture2 = menuRightArrowLit;
+			leftArrow = menuLeftArrowLit;
+			rightArrow = menuRightArrowLit;
 		} else {
-			texture3 = menuLeftArrow;
-			texture2 = menuRightArrow;
+			leftArrow = menuLeftArrow;
+			rightArrow = menuRightArrow;
 		}
 		
 		// hintID is reset to 0 on entering hints and wraps within the array, so the array must be
@@ -1110,10 +1110,10 @@ public class MenuScreen : MonoBehaviour {
 			hintWidth, hintHeight), texture);
 			
 		GUI.DrawTexture(new Rect(camera.pixelWidth - hintOffset.x - menuLeftArrowOffset.x + hintLeftArrowExtraOffset.x, hintOffset.y + menuLeftArrowOffset.y + hintLeftArrowExtraOffset.y, 
-			menuLeftArrowWidth, menuLeftArrowHeight), texture3);
+			menuLeftArrowWidth, menuLeftArrowHeight), leftArrow);
 			
 		GUI.DrawTexture(new Rect(camera.pixelWidth - hintOffset.x + menuRightArrowOffset.x + hintRightArrowExtraOffset.x, hintOffset.y+menuRightArrowOffset.y + hintRightArrowExtraOffset.y, 
-			menuRightArrowWidth, menuRightArrowHeight), texture2);
+			menuRightArrowWidth, menuRightArrowHeight), rightArrow);
 			
 			
 	}

@@ -51,22 +51,22 @@ public class MenuScript : MonoBehaviour
 				}
 			}
 		}
-		object storagePointTag = storagePoint.GetComponent(typeof(DataUpdater));
+		object storageData = storagePoint.GetComponent(typeof(DataUpdater));
 		// The first empty prefab slot decides which player is choosing: prefab1 empty means player
 		// 1. If all four are filled, thisPlayer keeps its default of 1.
-		if (RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(storagePointTag, "prefab1"), null))
+		if (RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(storageData, "prefab1"), null))
 		{
 			thisPlayer = 1;
 		}
-		else if (RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(storagePointTag, "prefab2"), null))
+		else if (RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(storageData, "prefab2"), null))
 		{
 			thisPlayer = 2;
 		}
-		else if (RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(storagePointTag, "prefab3"), null))
+		else if (RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(storageData, "prefab3"), null))
 		{
 			thisPlayer = 3;
 		}
-		else if (RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(storagePointTag, "prefab4"), null))
+		else if (RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(storageData, "prefab4"), null))
 		{
 			thisPlayer = 4;
 		}

@@ -87,7 +87,7 @@ public class StandingsScript : MonoBehaviour {
 	
 	public void OnGUI() {
 	
-	Texture2D employer = null;
+	Texture2D racerIDTexture = null;
 	// Draws only once Start has found its references, after this player's race ends, and hides
 	// while paused.
 	if(updateReady && shipControl.raceOver && !pauseMenu.gamePaused){
@@ -107,29 +107,29 @@ public class StandingsScript : MonoBehaviour {
 		// An entry matching none of the five tags keeps the previous entry's texture and width, or
 		// null if it is the first.
 		if(object.Equals(raceWatcher.standingsArray[i], "1P")){
-			employer = standings1PTex;
+			racerIDTexture = standings1PTex;
 			racerIDWidth = 151;
 		
 		}else if(object.Equals(raceWatcher.standingsArray[i], "2P")){
-			employer = standings2PTex;
+			racerIDTexture = standings2PTex;
 			racerIDWidth = 151;
 		
 		}else if(object.Equals(raceWatcher.standingsArray[i], "3P")){
-			employer = standings3PTex;
+			racerIDTexture = standings3PTex;
 			racerIDWidth = 170;
 		
 		}else if(object.Equals(raceWatcher.standingsArray[i], "4P")){
-			employer = standings4PTex;
+			racerIDTexture = standings4PTex;
 			racerIDWidth = 151;
 		
 		}else if(object.Equals(raceWatcher.standingsArray[i], "COM")){
-			employer = standingsCOMTex;
+			racerIDTexture = standingsCOMTex;
 			racerIDWidth = 151;
 		}
 		
 		// Slot offsets are in board-texture pixels, so they are scaled the same as the board and
 		// added to its corner; index i is the finishing place.
-		GUI.DrawTexture(new Rect(standingsPos.x +(((Vector2)standingsPositions[i]).x * scale),standingsPos.y + (((Vector2)standingsPositions[i]).y * scale),racerIDWidth * scale,racerIDHeight * scale),employer);
+		GUI.DrawTexture(new Rect(standingsPos.x +(((Vector2)standingsPositions[i]).x * scale),standingsPos.y + (((Vector2)standingsPositions[i]).y * scale),racerIDWidth * scale,racerIDHeight * scale),racerIDTexture);
 		
 	}
 	
