@@ -193,7 +193,7 @@ public class RaceWatcher : MonoBehaviour
 				}else if (((dynamic)racerTransform.GetComponent("ShiftShipControl3")).shipID == i){
 					racerReference[i] = racerTransform;
 					racers[i] = new UnityScript.Lang.Array(new object[]{0,0});
-					((dynamic)racerReference[i]).GetComponent("ShiftShipControl3").currentCheckpointObject = (dynamic)checkpoints[(int)((dynamic)racers[i])[1]];
+					((dynamic)racerReference[i]).GetComponent("ShiftShipControl3").currentCheckpointObject = (dynamic)checkpoints[(int)((dynamic)racers[i])[CHECKPOINT]];
 					initialMaxSpeeds[i] = ((dynamic)racerTransform.GetComponent("ShiftShipControl3")).maxSpeedWithoutBoost;
 					((dynamic)racerTransform.GetComponent("ShiftShipControl3")).lapNumber = 1;
 					((dynamic)racerTransform.GetComponent("ShiftShipControl3")).totalLaps = totalLaps;
@@ -218,16 +218,16 @@ public class RaceWatcher : MonoBehaviour
 	public void updateRacerPos (object shipId,object checkPoint){
 		// Only the expected next checkpoint counts, so skipping or repeating a checkpoint does not
 		// advance the racer.
-		if (((dynamic)racers[(int)shipId])[1] == (dynamic)checkPoint){
-			((dynamic)racers[(int)shipId])[1] = (dynamic)checkPoint+1;
+		if (((dynamic)racers[(int)shipId])[CHECKPOINT] == (dynamic)checkPoint){
+			((dynamic)racers[(int)shipId])[CHECKPOINT] = (dynamic)checkPoint+1;
 			// Passing the last checkpoint wraps the index to 0 and counts a lap.
-			if (((dynamic)racers[(int)shipId])[1] == checkpoints.length){
-				((dynamic)racers[(int)shipId])[1] = 0;
+			if (((dynamic)racers[(int)shipId])[CHECKPOINT] == checkpoints.length){
+				((dynamic)racers[(int)shipId])[CHECKPOINT] = 0;
 				// Reaching the last checkpoint with laps+1 equal to totalLaps finishes the race;
 				// e.g. totalLaps 3 finishes when the lap count goes from 2 to 3.
-				if (((dynamic)racers[(int)shipId])[0]+1 == totalLaps){
+				if (((dynamic)racers[(int)shipId])[LAPS]+1 == totalLaps){
 					Debug.Log("Winner is: " + shipId);
-					((dynamic)racers[(int)shipId])[0] = ((dynamic)racers[(int)shipId])[0]+1;
+					((dynamic)racers[(int)shipId])[LAPS] = ((dynamic)racers[(int)shipId])[LAPS]+1;
 					if (GameObject.FindGameObjectsWithTag("Storage").Length > 0 && GameObject.FindGameObjectsWithTag("Storage")[0]){
 						dynamic storage = GameObject.FindGameObjectsWithTag("Storage")[0].GetComponent("DataUpdater");
 						if (((GameObject)racerReference[(int)shipId]).GetComponent("ShiftShipControl3")){
@@ -268,27 +268,27 @@ public class RaceWatcher : MonoBehaviour
 						}
 					}
 				}else{
-					((dynamic)racers[(int)shipId])[0] = ((dynamic)racers[(int)shipId])[0]+1;
+					((dynamic)racers[(int)shipId])[LAPS] = ((dynamic)racers[(int)shipId])[LAPS]+1;
 					if (((GameObject)racerReference[(int)shipId]).GetComponent("ShiftShipControl3")){
 						if (((dynamic)racerReference[(int)shipId]).GetComponent("ShiftShipControl3").lapNumber != totalLaps){
 							((dynamic)racerReference[(int)shipId]).GetComponent("ShiftShipControl3").lapNumber = ((dynamic)racerReference[(int)shipId]).GetComponent("ShiftShipControl3").lapNumber+1;
 							((dynamic)racerReference[(int)shipId]).GetComponent("ShiftShipControl3").newLapThisFrame = true;
 							// Laps are counted from 0 here while lapNumber starts at 1, so the
 							// final lap is flagged once the count reaches totalLaps minus 1.
-							if (((dynamic)racers[(int)shipId])[0] == (totalLaps-1)){
+							if (((dynamic)racers[(int)shipId])[LAPS] == (totalLaps-1)){
 								((dynamic)racerReference[(int)shipId]).GetComponent("ShiftShipControl3").finalLap = true;
 							}
 						}
 					}
 					Debug.Log("LAP!");
-					Debug.Log(((dynamic)racers[(int)shipId])[0]);
+					Debug.Log(((dynamic)racers[(int)shipId])[LAPS]);
 				}
 				
 			}else{
 				showStats();
 			}
 			if (((GameObject)racerReference[(int)shipId]).GetComponent("ShiftShipControl3")){
-				((dynamic)racerReference[(int)shipId]).GetComponent("ShiftShipControl3").currentCheckpointObject = (dynamic)checkpoints[(int)((dynamic)racers[(int)shipId])[1]];
+				((dynamic)racerReference[(int)shipId]).GetComponent("ShiftShipControl3").currentCheckpointObject = (dynamic)checkpoints[(int)((dynamic)racers[(int)shipId])[CHECKPOINT]];
 			}
 		}
 	}
