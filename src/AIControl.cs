@@ -379,10 +379,10 @@ public class AIControl : MonoBehaviour
 		{
 			// A dead ship falls along the last surface normal until it is within 0.5 of the
 			// ground, then stops.
-			if (Physics.Raycast(transform.position, (Vector3)(-surfaceNormal), out hit, checkDist * 1000))
+			if (Physics.Raycast(transform.position, -surfaceNormal, out hit, checkDist * 1000))
 			{
 				if (hit.distance < 0.5f)
-				GetComponent<Rigidbody>().velocity = Vector2.zero;
+				GetComponent<Rigidbody>().velocity = Vector3.zero;
 				else
 				{
 					vMatrix += -Vector3.up * dForce * Time.deltaTime;
@@ -392,7 +392,7 @@ public class AIControl : MonoBehaviour
 			else
 			{
 				vMatrix *= 0;
-				GetComponent<Rigidbody>().velocity = Vector2.zero;
+				GetComponent<Rigidbody>().velocity = Vector3.zero;
 			}
 		}
 

@@ -24,12 +24,12 @@ public class Blimp : MonoBehaviour
 	public void Update()
 	{
 		// The two propellers spin in opposite directions at the same rate.
-		propeller1.transform.Rotate(transform.up, (float)propellerRotationSpeed * -1f * Time.deltaTime);
-		propeller2.transform.Rotate(transform.up, (float)propellerRotationSpeed * Time.deltaTime);
-		transform.Rotate(transform.up * (float)(rotationSpeed * -1) * Time.deltaTime);
+		propeller1.transform.Rotate(transform.up, propellerRotationSpeed * -1f * Time.deltaTime);
+		propeller2.transform.Rotate(transform.up, propellerRotationSpeed * Time.deltaTime);
+		transform.Rotate(transform.up * (rotationSpeed * -1) * Time.deltaTime);
 		// Moving along local forward while turning makes the blimp circle, at 50 units per second
 		// and 7 degrees per second.
-		transform.position = transform.TransformPoint(Vector3.forward * (float)movementSpeed * Time.deltaTime);
+		transform.position = transform.TransformPoint(Vector3.forward * movementSpeed * Time.deltaTime);
 	}
 
 	public void Main()

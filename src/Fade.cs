@@ -36,7 +36,7 @@ public class Fade : MonoBehaviour
         GUI.color = guiColor;
         // A depth of -1000 draws the fade in front of GUI drawn at higher depths.
         GUI.depth = drawDepth;
-        GUI.DrawTexture(new Rect(0f, 0f, (float) Screen.width, (float) Screen.height), fadeOutTexture);
+        GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), fadeOutTexture);
     }
 
     public void fadeIn()
@@ -57,9 +57,9 @@ public class Fade : MonoBehaviour
     /// </summary>
     public void otherEffects()
     {
-        if ((bool) (backGroundMusic))
+        if (backGroundMusic)
             backGroundMusic.volume = 0f;
-        if ((bool) (playSound))
+        if (playSound)
             playSound.enabled = true;
     }
 

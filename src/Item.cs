@@ -43,7 +43,7 @@ public class Item : MonoBehaviour {
 			dynamic inventory = (car.transform.GetComponent("Inventory"));
 			// The box spends no health, unlike the get-item button, and needs a free item slot.
 			if(inventory.canAddItem() && inventory.getItemCount() < inventory.getItemSlots())
-        		((Inventory) inventory).addItem(itemSelector());
+        		inventory.addItem(itemSelector());
 		}
     }
     

@@ -35,7 +35,7 @@ public class PlayerControl : MonoBehaviour
 	{
 		surfaceNormal = this.transform.up;
 		shipInventory = this.transform.GetComponent("Inventory");
-		this.shipHealthSystem = this.transform.transform.GetComponent("HealthSystem");
+		this.shipHealthSystem = this.transform.GetComponent("HealthSystem");
 	}
 
 	void Update()

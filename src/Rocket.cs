@@ -136,7 +136,7 @@ public class Rocket : MonoBehaviour
     public void Kill()
     {
         ParticleEmitter trailEmit = (ParticleEmitter) GetComponentInChildren(typeof (ParticleEmitter));
-        if ((bool) trailEmit)
+        if (trailEmit)
             trailEmit.emit = false;
         transform.DetachChildren();
         Destroy(gameObject);

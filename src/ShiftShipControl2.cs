@@ -37,7 +37,7 @@ public class ShiftShipControl2 : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		this.shipHealthSystem = this.transform.transform.GetComponent("HealthSystem");
+		this.shipHealthSystem = this.transform.GetComponent("HealthSystem");
 		
 		surfaceNormal = this.transform.up;
 		Quaternion startRotation = this.transform.rotation; 

@@ -7,7 +7,7 @@ public class Speedometer : MonoBehaviour
     public float getSpeed()
     {
         // Speed is velocity magnitude, so direction is dropped; never negative.
-        return ((Component)this).transform.rigidbody.velocity.magnitude;
+        return transform.rigidbody.velocity.magnitude;
     }
 
     public void Main()

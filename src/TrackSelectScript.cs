@@ -82,7 +82,7 @@ public class TrackSelectScript : MonoBehaviour {
 		}
 		
 		
-		GUI.Label(new Rect(512,Screen.height - 52,200,40), difficulties[currentDifficulty].ToString());
+		GUI.Label(new Rect(512,Screen.height - 52,200,40), difficulties[currentDifficulty]);
 		
 		if(GUI.Button(new Rect(630,Screen.height - 60,40,40), "+")){
 			// Difficulty does not wrap; it stops at the first and last entries.

@@ -31,7 +31,7 @@ public class checkpoint : MonoBehaviour
 		object shipId;
 		// A player's collider sits on a child object, so the tag and control component are read
 		// from the parent. An AI collider is read directly.
-		if ((UnityEngine.Object)other.transform.parent != (UnityEngine.Object)null)
+		if (other.transform.parent != null)
 		{
 			if (other.transform.parent.tag == "Player")
 			{

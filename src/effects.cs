@@ -420,7 +420,7 @@ public class effects : MonoBehaviour
 		if (smogEffects && RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", Time.time, RuntimeServices.InvokeBinaryOperator("op_Addition", smogTime, smogOnTime))))
 		{
 			ParticleEmitter exhaust = (ParticleEmitter)transform.Find("Exhaust").GetComponent(typeof(ParticleEmitter));
-			if ((bool)exhaust)
+			if (exhaust)
 			{
 				smogEffects = false;
 				exhaust.emit = false;
@@ -436,7 +436,7 @@ public class effects : MonoBehaviour
 		smogTime = Time.time;
 		smogOnTime = smokeTime;
 		ParticleEmitter exhaust = (ParticleEmitter)transform.Find("Exhaust").GetComponent(typeof(ParticleEmitter));
-		if ((bool)exhaust)
+		if (exhaust)
 		{
 			smogEffects = true;
 			exhaust.emit = true;
@@ -446,7 +446,7 @@ public class effects : MonoBehaviour
 	public void shieldOn()
 	{
 		ParticleEmitter shield = (ParticleEmitter)transform.Find("ShieldParticleEmmitter").GetComponent(typeof(ParticleEmitter));
-		if ((bool)shield)
+		if (shield)
 		{
 			shield.emit = true;
 		}

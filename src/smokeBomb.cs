@@ -58,7 +58,7 @@ public class smokeBomb : MonoBehaviour
         {
             transform.Find("SmokeBomb").renderer.enabled = false;
             particleEmitter.emit = false;
-            if (Extensions.get_length((System.Array) (particleEmitter.particles)) == 0)
+            if (Extensions.get_length(particleEmitter.particles) == 0)
                 Destroy(gameObject);
         }
     }

@@ -48,7 +48,7 @@ public class timer : MonoBehaviour
 				// floors to 12345, and shows as 12.345.
 				float rounded = global::UnityEngine.Mathf.Floor(global::Boo.Lang.Runtime.RuntimeServices.UnboxSingle(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", splits[i], 1000))) / 1000;
 				string text = string.Format("{0:f3}", rounded);
-				updatestring = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(updatestring, "Time Elapsed: "), text.ToString()), " \n");
+				updatestring = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(updatestring, "Time Elapsed: "), text), " \n");
 			}
 		}
 	}
@@ -76,6 +76,6 @@ public class timer : MonoBehaviour
 		var elapsed = global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", global::UnityEngine.Time.time, startTime);
 		float rounded = global::UnityEngine.Mathf.Floor(global::Boo.Lang.Runtime.RuntimeServices.UnboxSingle(global::Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Multiply", elapsed, 1000))) / 1000;
 		string text = string.Format("{0:f3}", rounded);
-		updatestring = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(updatestring, "Finish Time: "), text.ToString());
+		updatestring = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(updatestring, "Finish Time: "), text);
 	}
 }
