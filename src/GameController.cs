@@ -25,11 +25,7 @@ using System.Collections.Generic;
 
 	public IEnumerator CompletedRace () {
 		yield return null;
-		// Subtracts 1.5 seconds from the time since the level loaded; the result is not used
-		// below.
-		float raceTime = Time.timeSinceLevelLoad - 1.5f;
 		raceOver = true;
-		float originalFixedDelta = Time.fixedDeltaTime;
 		// Throws if no object is tagged Storage, because element 0 is read without a length check.
 		if (GameObject.FindGameObjectsWithTag("Storage")[0].GetComponent<DataUpdater>()) GameObject.FindGameObjectsWithTag("Storage")[0].GetComponent<DataUpdater>().DestroySelf();
 		// The 7 second wait happens only when a Pause object exists and is not paused; otherwise

@@ -27,13 +27,11 @@ public class HealingCloud : MonoBehaviour {
 					// calculate the amount of health to heal using the percentage
 					healAmt = ((((dynamic) car.transform.parent.transform.GetComponent("HealthSystem")).maxHealth/100)* healPercentage) * Time.deltaTime;
 					((dynamic) car.transform.parent.transform.GetComponent("HealthSystem")).healPlayer(healAmt);
-					bool state = true;
-					((((dynamic) car.transform.parent.transform.GetComponent("ShiftShipControl3")).steamSucker).particleEmitter).emit = state;
+					((((dynamic) car.transform.parent.transform.GetComponent("ShiftShipControl3")).steamSucker).particleEmitter).emit = true;
 				}
 				else {
 					// if the car has full health, don't heal the car
-					bool state = false;
-					((((dynamic) car.transform.parent.transform.GetComponent("ShiftShipControl3")).steamSucker).particleEmitter).emit = state;
+					((((dynamic) car.transform.parent.transform.GetComponent("ShiftShipControl3")).steamSucker).particleEmitter).emit = false;
 				}
 			}}
 		else if(car.transform.tag == "AI")
@@ -46,13 +44,11 @@ public class HealingCloud : MonoBehaviour {
 				// about 2 per frame at 60 fps.
 				healAmt = ((((dynamic) car.transform.GetComponent("HealthSystem")).maxHealth/100)* healPercentage) * Time.deltaTime;
 				((dynamic) car.transform.GetComponent("HealthSystem")).healPlayer(healAmt);
-				bool state = true;
-				((((dynamic) car.transform.GetComponent("AIControl")).steamSucker).particleEmitter).emit = state;
+				((((dynamic) car.transform.GetComponent("AIControl")).steamSucker).particleEmitter).emit = true;
 			}
 			else {
 				
-				bool state = false;
-				((((dynamic) car.transform.GetComponent("AIControl")).steamSucker).particleEmitter).emit = state;
+				((((dynamic) car.transform.GetComponent("AIControl")).steamSucker).particleEmitter).emit = false;
 			}
 		}
 	}
@@ -67,17 +63,13 @@ public class HealingCloud : MonoBehaviour {
 		
 			if(car.transform.parent.transform.tag == "Player")
 			{
-				bool state = false;
-				
-				((((dynamic) car.transform.parent.transform.GetComponent("ShiftShipControl3")).steamSucker).particleEmitter).emit = state;		
+				((((dynamic) car.transform.parent.transform.GetComponent("ShiftShipControl3")).steamSucker).particleEmitter).emit = false;		
 			}
 	}
 			else if(car.transform.tag == "AI")
 			{
 			
-				bool state = false;
-				
-				((((dynamic) car.transform.GetComponent("AIControl")).steamSucker).particleEmitter).emit = state;
+				((((dynamic) car.transform.GetComponent("AIControl")).steamSucker).particleEmitter).emit = false;
 			}
 	}
 }

@@ -78,9 +78,8 @@ public class HealthSystem : MonoBehaviour {
 		
 			ouchFired = APPEAR;
 			
-			float fader = 1;
      		Color tmpcolor = GUI.color;
-			tmpcolor.a = fader;
+			tmpcolor.a = 1;
 			GUI.color = tmpcolor;
 			
 			guiAlpha = 1;
@@ -97,9 +96,8 @@ public class HealthSystem : MonoBehaviour {
 			// vanishing.
 			guiAlpha -= 1 * Time.deltaTime;
 			
-			float tmpfade = guiAlpha;
      		Color tmpcolor = GUI.color;
-			tmpcolor.a = tmpfade;
+			tmpcolor.a = guiAlpha;
 			GUI.color = tmpcolor;
 			GUILayout.Label("LOW HEALTH", lowHealthStyle);
 		}

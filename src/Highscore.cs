@@ -139,10 +139,8 @@ public class HighscoreTable : MonoBehaviour {
 		// refresh the highscore table test
 		string text = "";
 		
-		int i = 0;
 		foreach (Entry entry in entries) {
 			text += entry.name + "\t" + FormatScore(entry.score) + "\n";
-			i++;
 		}
 		
 		guiText.text = text;

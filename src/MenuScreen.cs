@@ -384,8 +384,7 @@ public class MenuScreen : MonoBehaviour {
 		// prefab1..prefab4 are filled only for the players who picked a car. Slots beyond
 		// playerCarSelections.length keep whatever the storage object already held.
 		if (playerCarSelections.length >=1 ) {
-			Transform dummy1 = (Transform)playerCarSelections[0];
-			((DataUpdater)DataStorage.GetComponent("DataUpdater")).prefab1 = dummy1;
+			((DataUpdater)DataStorage.GetComponent("DataUpdater")).prefab1 = (Transform)playerCarSelections[0];
 		}		
 		
 		if (playerCarSelections.length >=2 ) {
@@ -905,12 +904,8 @@ public class MenuScreen : MonoBehaviour {
 	}				
 	
 	public void MenuSubBack() {
-		Texture2D texture =  null;
-		
-		texture = menuSubBack;
-	
 		GUI.DrawTexture(new Rect(camera.pixelWidth - menuSubBackOffset.x, menuSubBackOffset.y, 
-			menuSubBackWidth, menuSubBackHeight), texture);
+			menuSubBackWidth, menuSubBackHeight), menuSubBack);
 		
 	}	
 	

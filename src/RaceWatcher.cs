@@ -49,7 +49,6 @@ public class RaceWatcher : MonoBehaviour
 	public void  checkRanking (){
 		int fullPoints1;
 		int fullPoints2;
-		bool orderChanged = false;
 		if (racers.length > 1){
 			for (int a=0; a<(rankings.length-1); a++) {
 				// Progress score is laps times checkpoint count plus next checkpoint index; with 5
@@ -62,7 +61,6 @@ public class RaceWatcher : MonoBehaviour
 				// A racer level with or past the one ranked above it triggers a full re-sort; a tie
 				// is settled there by distance to the next checkpoint.
 				if (fullPoints1<=fullPoints2){
-					orderChanged=true;
 					updateRanking();
 					break;
 				}

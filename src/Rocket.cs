@@ -36,13 +36,11 @@ public class Rocket : MonoBehaviour
         // Casts 10 units straight down from the rocket. Only hits on a child of a "Track"-tagged
         // object steer it, so over a gap or off the track the rocket stops moving here.
         RaycastHit hit = new RaycastHit();
-        object enemyT = null;
         if (Physics.Raycast(transform.localPosition, -transform.up, out hit, 10f) && hit.transform.parent != null && hit.transform.parent.transform.tag == "Track")
         {
-            enemyT = hit.normal;
             // Tilts the rocket so its up axis matches the surface normal. The forward step that
             // follows then runs along slopes and banked curves.
-            transform.rotation = Quaternion.FromToRotation(transform.up, (Vector3) enemyT) * transform.rotation;
+            transform.rotation = Quaternion.FromToRotation(transform.up, hit.normal) * transform.rotation;
             // Moves forward in the rocket's own space, scaled by frame time so the speed is the
             // same at any frame rate.
             transform.position = transform.position + transform.TransformDirection(new Vector3(0f, 0f, rocketSpeed * Time.deltaTime));

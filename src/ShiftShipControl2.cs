@@ -40,7 +40,6 @@ public class ShiftShipControl2 : MonoBehaviour
 		this.shipHealthSystem = this.transform.GetComponent("HealthSystem");
 		
 		surfaceNormal = this.transform.up;
-		Quaternion startRotation = this.transform.rotation; 
 	}
 	
 	

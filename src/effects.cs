@@ -145,9 +145,8 @@ public class effects : MonoBehaviour
 			"TrackingCamera"
 		}), "flyOverMode")))
 		{
-			float alpha = 1f;
 			Color color = GUI.color;
-			color.a = alpha;
+			color.a = 1f;
 			GUI.color = color;
 			// The shock wave keeps drawing while above the sound barrier, and after dropping below
 			// it until its x passes -240; x equal to centerPoint.x means it is at rest and is not
