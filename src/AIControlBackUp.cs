@@ -138,7 +138,7 @@ public class AIControlBackUp : MonoBehaviour
 			if (hit.distance < 0.5f)
 			transform.Translate(0, 0.05f, 0);
 
-			// This version nudges a fixed 0.075 per step toward a height between 1.925 and 2.075.
+			// Nudges a fixed 0.075 per step toward a height between 1.925 and 2.075.
 			if (hit.distance > 2.075f)
 			transform.Translate(0, 0.075f * -1, 0);
 			else if (hit.distance < 1.925f)

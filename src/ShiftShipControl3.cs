@@ -479,7 +479,7 @@ public class ShiftShipControl3 : MonoBehaviour
 	    	Vector3 kbVector = vMatrix;
 				kbVector.y = 0;
 				// Coasting decays only the horizontal part of the velocity, at bPower / slowPower
-				// per second: 50 / 3 is int division inside float maths, about 16.7. The
+				// per second: 50 / 3, about 16.7. The
 				// sqrMagnitude threshold of 3 stops it at under about 1.73 units per second so it
 				// cannot overshoot past zero.
 				if(kbVector.sqrMagnitude>3)vMatrix += bPower * -1 / slowPower*(kbVector.normalized)* Time.deltaTime;

@@ -1,4 +1,4 @@
-// The jobs of issue 6 (timers, finish line, cameras, scenery, older controllers, sparks), each
+// Timers, finish line, cameras, scenery, older controllers and sparks, each
 // through its own scripts on the stand-in's loop, in a small scene built here as Unity's would be.
 using System;
 using System.IO;

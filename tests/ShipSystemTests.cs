@@ -1,4 +1,4 @@
-// The ships' own systems in a race in the example's track scene (issue 5): items and weapons,
+// The ships' own systems in a race in the example's track scene: items and weapons,
 // health, effects and the HUD, each as a player meets them; then the rules they rest on.
 using System;
 using System.Globalization;
